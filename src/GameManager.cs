@@ -112,3 +112,13 @@ public class GameManager : MonoBehaviour
         Application.Quit();
     }
 }
+
+public enum GameState
+{
+    MainMenu,
+    Game,
+    MissionInProgress,
+    Pause,
+    LevelFinished,
+    MiniGame
+}

@@ -15,5 +15,6 @@ public enum ItemType
     None,
     Lantern,
     Ashes,
-    Extinguisher
+    Extinguisher,
+    Gun
 }

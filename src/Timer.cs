@@ -122,3 +122,9 @@ public class Timer : MonoBehaviour
         direction = TimerDirection.CountingDown;
     }
 }
+
+public enum TimerDirection
+{
+    CountingUp,
+    CountingDown
+}
