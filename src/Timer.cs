@@ -69,10 +69,10 @@ public class Timer : MonoBehaviour
     /// <param name="timeS">seconds</param>
     private void SetTimerText(float timeS)
     {
-        // Seconds are not split into minutes: 5.7 s shows as "0:05s" and 300 s as "0:300s".
+        // 5.7 s shows as "0:05s" and 300 s as "5:00s".
         int secondsTotal = Mathf.FloorToInt(timeS);
-        int minutes = 0;
-        int seconds = secondsTotal;
+        int minutes = secondsTotal / 60;
+        int seconds = secondsTotal % 60;
         string timerText = minutes + ":";
         string secondsText = seconds.ToString();
         if (secondsText.Length == 1)

@@ -40,6 +40,13 @@ public class WeaponAnimator : MonoBehaviour
     public void Shoot()
     {
         anim.SetTrigger("Shoot");
+
+        GameObject bullet = Pool.singleton.Get("Bullet");
+        if (bullet != null)
+        {
+            bullet.transform.SetPositionAndRotation(bulletSpawnTransform.position, bulletSpawnTransform.rotation);
+            bullet.SetActive(true);
+        }
     }
 
     public void ShootDone()
