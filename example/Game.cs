@@ -50,7 +50,7 @@ public static class Game
                 Press(command, FrameCount(words.Length > 1 ? Number(words[1]) : 0.5f));
                 break;
             case "look":
-                Pulse((Scene.Turn, new Vector2(Number(words[1]), Number(words[2]))));
+                Look(Number(words[1]), Number(words[2]));
                 break;
             case "e": case "f":
                 Press(command, 1);
@@ -112,6 +112,13 @@ public static class Game
         RunFrames(frames);
         bound.action?.Release();
         Scene.AllKeyboard.Release();
+    }
+
+    /// <summary>Moves the mouse as a hand does, at most 100 pixels a frame.</summary>
+    private static void Look(float dx, float dy)
+    {
+        int frames = Math.Max(1, (int)MathF.Ceiling(Math.Max(Math.Abs(dx), Math.Abs(dy)) / 100));
+        for (int i = 0; i < frames; i++) Pulse((Scene.Turn, new Vector2(dx / frames, dy / frames)));
     }
 
     /// <summary>A mouse button or movement for one frame.</summary>
