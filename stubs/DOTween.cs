@@ -46,11 +46,7 @@ namespace DG.Tweening
             return this;
         }
 
-        public void Kill(bool complete = false)
-        {
-            if (complete) Goto(duration * Math.Max(loops, 1));
-            DOTween.tweens.Remove(this);
-        }
+        public void Kill(bool complete = false) => DOTween.tweens.Remove(this);
     }
 
     public class Tweener : Tween { }

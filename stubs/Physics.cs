@@ -14,7 +14,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
@@ -38,10 +38,9 @@ namespace UnityEngine
             set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public void Translate(Vector3 translation) => position += rotation * translation;
         public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
@@ -62,7 +61,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true;
         internal Rigidbody attachedRigidbody
         {
             get
@@ -92,7 +90,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Vector3 point;
-        public float distance;
         public Transform transform => collider.transform;
     }
 
@@ -113,7 +110,7 @@ namespace UnityEngine
         internal static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
 
         private static List<BoxCollider> Colliders() =>
-            Object.FindObjectsByType<BoxCollider>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).Where(c => c.enabled).ToList();
+            Object.FindObjectsByType<BoxCollider>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).ToList();
 
         /// <summary>The nearest collider on a layer of the mask that the ray enters within maxDistance.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
@@ -139,7 +136,7 @@ namespace UnityEngine
                 if (enter <= exit && enter >= 0 && enter <= best)
                 {
                     best = enter;
-                    hitInfo = new RaycastHit { collider = c, distance = enter, point = ray.origin + ray.direction * enter };
+                    hitInfo = new RaycastHit { collider = c, point = ray.origin + ray.direction * enter };
                 }
             }
             return hitInfo.collider != null;
