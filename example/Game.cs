@@ -16,7 +16,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Game
 {
-    public const float FrameTime = 1f / 60;
+    private const float FrameTime = 1f / 60;
     private const string Help = "commands: w|a|s|d [SECONDS], look DX DY, e, f, click, rclick, type TEXT, key NAME [TIMES], wait SECONDS, menu OBJECT ITEM, show";
     private static readonly Dictionary<Component, string> onScreen = new Dictionary<Component, string>();
     private static CollapsingWriter output;
@@ -43,7 +43,21 @@ public static class Game
     public static void Run(string line)
     {
         var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        string command = words.FirstOrDefault() ?? "", rest = line.Trim().Length > command.Length ? line.Trim().Substring(command.Length + 1) : "";
+        string command = words.FirstOrDefault() ?? "";
+        string rest = line.Trim().Substring(command.Length).TrimStart();
+        try
+        {
+            Command(command, words, rest);
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+        {
+            Console.WriteLine(Help);
+        }
+        PrintChanges();
+    }
+
+    private static void Command(string command, string[] words, string rest)
+    {
         switch (command)
         {
             case "w": case "a": case "s": case "d":
@@ -82,7 +96,6 @@ public static class Game
                 Console.WriteLine(Help);
                 break;
         }
-        PrintChanges();
     }
 
     private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);

@@ -13,6 +13,7 @@ public class JobTests : Play
     {
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Assert.False(Cursor.visible);
+        Assert.Equal(9, CrackJam.Instance.QuestsToComplete);
         Assert.Contains("Progress: CrackJam Progress: 0%", started);
         Assert.Contains("[sound] elevator-music starts looping", started);
         var cover = Get<CanvasGroup>("Cover");
