@@ -202,7 +202,7 @@ namespace UnityEngine
     /// <summary>The host's side: builds a scene, wakes it and runs its frames.</summary>
     public static class Engine
     {
-        public const float FixedStep = 0.02f;
+        private const float FixedStep = 0.02f;
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Object> toDestroy = new List<Object>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
@@ -278,8 +278,8 @@ namespace UnityEngine
         {
             foreach (var mb in g.components.OfType<MonoBehaviour>().ToList())
             {
-                if (on && !mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
-                if (mb.enabled && mb.awoken && !mb.destroyed)
+                if (on && !mb.awoken) Wake(mb);
+                else if (mb.enabled && mb.awoken && !mb.destroyed)
                 {
                     Call(mb, on ? "OnEnable" : "OnDisable");
                     if (!on) mb.StopAllCoroutines();

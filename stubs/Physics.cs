@@ -160,12 +160,16 @@ namespace UnityEngine
                     if (touching.Contains((a, b))) continue;
                     var velocity = (ra == null ? Vector3.zero : ra.velocity) - (rb == null ? Vector3.zero : rb.velocity);
                     var contact = new ContactPoint { point = (a.transform.position + a.center + b.transform.position + b.center) / 2 };
-                    foreach (var mb in a.gameObject.components.OfType<MonoBehaviour>().ToList())
-                        Engine.Call(mb, "OnCollisionEnter", new Collision { relativeVelocity = velocity, contact = contact });
-                    foreach (var mb in b.gameObject.components.OfType<MonoBehaviour>().ToList())
-                        Engine.Call(mb, "OnCollisionEnter", new Collision { relativeVelocity = -velocity, contact = contact });
+                    Collide(a.gameObject, velocity, contact);
+                    Collide(b.gameObject, -velocity, contact);
                 }
             touching = now;
+        }
+
+        private static void Collide(GameObject target, Vector3 relativeVelocity, ContactPoint contact)
+        {
+            foreach (var mb in target.components.OfType<MonoBehaviour>().ToList())
+                Engine.Call(mb, "OnCollisionEnter", new Collision { relativeVelocity = relativeVelocity, contact = contact });
         }
     }
 
