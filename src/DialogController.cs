@@ -72,6 +72,8 @@ public class DialogController : MonoBehaviour
         if (currentDialogId < 0 || currentDialogId >= dialogsInfo.dialogs.Length)
         {
             Debug.Log("CurrentDIalogId out of bounds!");
+            textTimer = 0f;
+            dialogCanvasGroup.alpha = 0f;
             return;
         }
 

@@ -114,8 +114,8 @@ public class JokeQuest : Quest
     private void TryKey(string input)
     {
         // Lower-cases the key so it matches lowercase text; uppercase letters in a joke cannot be
-        // typed.
-        input = input.ToLower();
+        // typed. The Space key types a space.
+        input = input == "Space" ? " " : input.ToLower();
         if (questStarted && input.ToCharArray()[0] == pickedString.ElementAt(currentStringIndex))
         {
             Debug.LogError("goof");

@@ -90,7 +90,7 @@ public class Player : MonoBehaviour
         right.y = 0;
         right.Normalize();
 
-        Vector3 moveVelocity = velocity.z * front + velocity.x * right;
+        Vector3 moveVelocity = CanMove ? velocity.z * front + velocity.x * right : Vector3.zero;
 
         // Keeps the vertical speed from the physics engine so gravity and falling still work.
         rb.velocity = moveVelocity + new Vector3(0, rb.velocity.y, 0);

@@ -15,6 +15,11 @@ public class QuestLampManager : MonoBehaviour
         LampTarget.died += PlusIleLamp;
     }
 
+    private void OnDestroy()
+    {
+        LampTarget.died -= PlusIleLamp;
+    }
+
     private void PlusIleLamp()
     {
         ileLamp++;

@@ -58,10 +58,10 @@ public class QuestManager : MonoBehaviour
         instructionsUI.SetInstructionsText(quest);
         string s = questGiver.questGiverName + ": " + quest.startSentence.text;
         dialogueUI.ShowDialogue(s, quest.startSentence.onScreenTime);
-        if (questGiver.quest.startSentence.audioClip != null)
+        if (quest.startSentence.audioClip != null)
         {
-            SoundManager.Instance.PlaySFXLoop(questGiver.quest.startSentence.audioClip, 1f);
-            StartCoroutine(ISFXEnd(questGiver.quest.startSentence.audioClip, quest.startSentence.onScreenTime));
+            SoundManager.Instance.PlaySFXLoop(quest.startSentence.audioClip, 1f);
+            StartCoroutine(ISFXEnd(quest.startSentence.audioClip, quest.startSentence.onScreenTime));
         }
     }
 
@@ -72,7 +72,11 @@ public class QuestManager : MonoBehaviour
 
     public void FinishCurrentQuest()
     {
-        if (currentQuest == null || currentQuest.GetQuestGiver() != null)
+        if (currentQuest == null)
+        {
+            return;
+        }
+        if (currentQuest.GetQuestGiver() != null)
         {
             doneQuestGivers?.Add(currentQuest.GetQuestGiver());
         }

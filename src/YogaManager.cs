@@ -32,12 +32,20 @@ public class YogaManager : MonoBehaviour
 
     private Coroutine coroutine;
     private Vector3 startRot;
+    private float configuredDecrement;
 
     private void Start()
     {
+        configuredDecrement = yogaDecrement;
         yogaInputAction.Enable();
 
         yogaInputAction.performed += AddYogaRotation;
+    }
+
+    private void OnDestroy()
+    {
+        yogaInputAction.performed -= AddYogaRotation;
+        yogaInputAction.Disable();
     }
 
     public void StartYoga()
@@ -70,7 +78,7 @@ public class YogaManager : MonoBehaviour
         }
 
         // At 1, progress drains at 0.6 per second, so about 1.7 s to reach 0, and then the next
-        // pose starts.
+        // pose starts with the configured drain.
         if (yogaProgress >= 1 && coroutine == null)
         {
             yogaDecrement = 0.6f;
@@ -100,6 +108,7 @@ public class YogaManager : MonoBehaviour
             yield return null;
         }
         coroutine = null;
+        yogaDecrement = configuredDecrement;
         SetNextPos();
     }
 

@@ -114,6 +114,7 @@ public class JobTests : Play
         Assert.True(Active("ExtinguisherHand"));
         Assert.Equal(ItemType.Extinguisher, InventoryManager.Instance.GetItemByIndex(0).itemType);
         Assert.Contains("Instructions: Click at Olek, he is burning.", output);
+        Assert.Contains("[sound] voice-ania starts looping", output);
         output = Run("look -450 0", "click", "wait 1");
         Assert.False(Active("Fire"));
         Assert.Contains("Progress: CrackJam Progress: 22%", output);
@@ -229,6 +230,8 @@ public class JobTests : Play
         Assert.InRange(Get<Transform>("Stretch0").localPosition.y, 0.6f, 0.8f);
         Run("key Space 2", "wait 2.5");
         Assert.False(Active("Pose0"));
+        Run("key Space 2", "wait 1");
+        Assert.InRange(Get<YogaManager>("Yoga").yogaProgress, 0.25f, 0.35f);
         Run("key Space 5", "wait 2.5");
         Run("key Space 25");
         Assert.True(Quaternion.Angle(Get<Transform>("Stretch2").rotation, Quaternion.identity) > 90);
