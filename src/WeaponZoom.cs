@@ -20,7 +20,7 @@ public class WeaponZoom : MonoBehaviour
     /// <summary>
     /// True while at normal field of view, so the next toggle zooms in. Shoot needs it to be false.
     /// </summary>
-    private bool zoomed = true;
+    private bool zoomedOut = true;
     private void Start()
     {
         baseFieldOfView = animCam.fieldOfView;
@@ -31,18 +31,18 @@ public class WeaponZoom : MonoBehaviour
         // Zoom toggles only while the selected inventory item is a gun.
         if (InventoryManager.Instance.GetItemByIndex(InventoryManager.Instance.GetCurrentItemIndex()) != null && InventoryManager.Instance.GetItemByIndex(InventoryManager.Instance.GetCurrentItemIndex()).itemType == ItemType.Gun)
         {
-            if (zoomed == true)
+            if (zoomedOut)
             {
                 // Stops any running lerp so a quick second press does not fight the opposite one.
                 StopAllCoroutines();
                 StartCoroutine(ZoomAnim(true));
-                zoomed = false;
+                zoomedOut = false;
             }
             else
             {
                 StopAllCoroutines();
                 StartCoroutine(ZoomAnim(false));
-                zoomed = true;
+                zoomedOut = true;
             }
         }
     }
@@ -50,7 +50,6 @@ public class WeaponZoom : MonoBehaviour
     private IEnumerator ZoomAnim(bool zoomIn)
     {
         pistolAnimator.ZoomIn(zoomIn);
-        float zoomTime = pistolAnimator.ZoomAnimTime;
         // Lerps Camera.main between a fixed 60 and 30 over 0.5 s; at 0.25 s of zooming in it is
         // 45. The loop stops before t reaches 1, hence the final assignment.
         float startFieldOfView = 60;
@@ -86,7 +85,7 @@ public class WeaponZoom : MonoBehaviour
     {
         if (!context.performed) { return; }
 
-        if (!zoomed && pistolAnimator.canShoot)
+        if (!zoomedOut && pistolAnimator.canShoot)
         {
             // canShoot is cleared to block more shots until it is set again.
             pistolAnimator.Shoot(); pistolAnimator.canShoot = false;
