@@ -9,7 +9,7 @@ public class Bullet : MonoBehaviour
     {
         // Lifetime coroutine started by name so the pooled bullet deactivates itself; OnDisable
         // stops it so reuse starts fresh.
-        StartCoroutine("Wait2Seconds");
+        StartCoroutine("DisableAfterLifetime");
     }
 
     private void OnDisable()
@@ -28,7 +28,7 @@ public class Bullet : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    IEnumerator Wait2Seconds()
+    IEnumerator DisableAfterLifetime()
     {
         yield return new WaitForSeconds(5f);
         gameObject.SetActive(false);
