@@ -30,11 +30,11 @@ public class QuestInstructionsUI : MonoBehaviour
     /// <summary>
     /// Calling this with no argument matches both overloads, so the call does not compile.
     /// </summary>
-    public void SetInstructionsText(string quest = "")
+    public void SetInstructionsText(string instructions = "")
     {
-        if(quest != null)
+        if(instructions != null)
         {
-            instructionsText.text = quest;
+            instructionsText.text = instructions;
         }
         else
         {
