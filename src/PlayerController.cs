@@ -9,7 +9,7 @@ public class PlayerController : MonoBehaviour
     /// <summary>
     /// Scales raw look deltas down, so 10 pixels of mouse becomes 1 degree.
     /// </summary>
-    [SerializeField] private float sensitivity = 10f / 100;
+    [SerializeField] private float sensitivity = 0.1f;
 
     private void Awake()
     {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using static PlayerInventory;
 
 public class PlayerInventory : MonoBehaviour
 {

@@ -97,7 +97,7 @@ public class YogaManager : MonoBehaviour
         else
         {
             yogaPoses[currentPose].toStretchObj.transform.rotation = Quaternion.Euler(
-                new Vector3(startRot.x + yogaProgress * 360, startRot.y + 0, startRot.z + 0));
+                new Vector3(startRot.x + yogaProgress * 360, startRot.y, startRot.z));
         }
     }
 

@@ -19,7 +19,7 @@ public class YogaQuest : Quest
         // Removed again in OnFinishQuest so later yoga ends do not finish other quests.
         YogaManager.OnYogaEnd += QuestManager.Instance.FinishCurrentQuest;
         // Pulses between full and 0.9 scale every 0.1 s until it is killed in OnFinishQuest.
-        canvasTween = instructionImage.transform.DOScale(0.9f, 0.1f).SetLoops(-1, LoopType.Yoyo); ;
+        canvasTween = instructionImage.transform.DOScale(0.9f, 0.1f).SetLoops(-1, LoopType.Yoyo);
     }
 
     public override void OnFinishQuest()
